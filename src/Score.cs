@@ -36,7 +36,7 @@ public class Score : MonoBehaviour {
     public float GetPercentage() {
         // 67 scored balls fill the bar. For example, 33 balls gives 49.3%. The clamp keeps the
         // value at 100 even if several balls land in one frame.
-        return (float)Mathf.Min(numBalls / 67f, 1f) * 100f;
+        return Mathf.Min(numBalls / (float) MAX_BALLS, 1f) * 100f;
     }
 
     public void SetLevel(int level) {
