@@ -20,8 +20,7 @@ public class BallSpawner : MonoBehaviour {
     private Vector3 GetRandomOffset() {
         // The x offset is uniform in [-4.9, 4.9], centred on the spawner.
         float rng = UnityEngine.Random.value * TOTAL_SPAWN_WIDTH_X - TOTAL_SPAWN_WIDTH_X / 2f;
-        Vector3 offset = new Vector3(rng, 0, 0);
-        return offset;
+        return new Vector3(rng, 0, 0);
     }
     
     private void SpawnBallOnTimer() {
