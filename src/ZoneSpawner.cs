@@ -99,11 +99,11 @@ public class ZoneSpawner : MonoBehaviour
 
     private void CreateZones() {
         // The caller must keep the level below levelConfigs.Count.
-        var level = levelConfigs[this.level];
-        foreach (var zone in level.winZones) {
+        var levelConfig = levelConfigs[level];
+        foreach (var zone in levelConfig.winZones) {
             SpawnZone(winningZonePrefab, zone);
         }
-        foreach (var zone in level.loseZones) {
+        foreach (var zone in levelConfig.loseZones) {
             SpawnZone(losingZonePrefab, zone);
         }
     }
